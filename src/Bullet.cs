@@ -11,6 +11,7 @@ public class Bullet : MonoBehaviour {
 	
 	void Update () 
 	{
+		transform.position += transform.forward * speed * Time.deltaTime;
 	}
 	
 	void Destroy()

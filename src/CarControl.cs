@@ -31,6 +31,10 @@ public class CarControl : MonoBehaviour {
 	[SerializeField]
 	public float maxSpeed;
 
+	// Max Steer Angle of the front wheels
+	[SerializeField]
+	public float maxSteerAngle = 30;
+
 	// Touch Input
 	[SerializeField]
 	public TorqueInput touchInput;
@@ -96,6 +100,11 @@ public class CarControl : MonoBehaviour {
 	void  GetInput (){
 	}
 	
+	// The physics step runs the engine
+	void  FixedUpdate (){
+		Move();
+	}
+	
 	// Function to move our car
 	// Updater is our engine
 	void  Move (){
@@ -111,8 +120,10 @@ public class CarControl : MonoBehaviour {
 	
 	// Torque Calculator according to Current Speed
 	void  CalculateEngineTorque (){
-
-		
+		wheelBL.motorTorque = vertical * motorMax;
+		wheelBR.motorTorque = vertical * motorMax;
+		wheelFL.steerAngle = Mathf.Clamp(horizontal, -1, 1) * maxSteerAngle;
+		wheelFR.steerAngle = Mathf.Clamp(horizontal, -1, 1) * maxSteerAngle;
 	}
 	
 	

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class GameData
 {
-    private static string _experiencePointsSaveName;
+    private static string _experiencePointsSaveName = "8@#kf!q";
 
     private static bool _touchTutorialShown;
     private static string touchTutorialShown = "27fj*&";
@@ -16,10 +16,7 @@ public class GameData
     }
 
     private static bool _tiltTutorialShown;
-    /// <summary>
-    /// Shares its key with the touch flag, so setting either tutorial flag also sets the other.
-    /// </summary>
-    private static string tiltTutorialShown = "27fj*&";
+    private static string tiltTutorialShown = "j6$(*w";
     public static string TOUCH_TUTORIAL_SHOWN
     {
         get { return touchTutorialShown; }

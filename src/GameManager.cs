@@ -16,7 +16,6 @@ public class GameManager : Singleton<GameManager>
     /// itself, so at least four backscreen ads must be loaded before that fallback is reached.
     /// </summary>
     private const int BackscreenAdLimit = 3;
-    private const string IasStaticAds = "http://ias.promo.example/ad/31.json";
     public string introMessage;
 
     public string BundleId;
@@ -33,6 +32,7 @@ public class GameManager : Singleton<GameManager>
 
     public string GameUrl = "https://play.google.com/store/apps/details?id=";
     public string JsonUrl = "http://ias.promo.example/ad/37.json";//download json from here
+    public string IasStaticAds = "http://ias.promo.example/ad/31.json";//download backscreen json from here
     public CamDetails forAI;
 
     public CamDetails[] forPlayer;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
@@ -8,6 +9,8 @@ using UnityEngine.UI;
 public class GarageButtons : MonoBehaviour
 {
     public List<ViewCar> cars;
+    public Transform forCarView;
+    public Transform forLevelsView;
 
     private int _carIndex;
     private bool _carView;
@@ -95,6 +98,22 @@ public class GarageButtons : MonoBehaviour
                 GarageUIElements.Instance.carView.SetActive(true);
                 break;
         }
+    }
+
+    //Moves the camera over half a second to the car view (true) or back to the levels view (false)
+    private IEnumerator SetCam(bool carView)
+    {
+        Transform cam = Camera.main.transform;
+        Transform to = carView ? forCarView : forLevelsView;
+        Vector3 from = cam.position;
+        float t = 0;
+        while (t < 1)
+        {
+            t += Time.deltaTime * 2;
+            cam.position = Vector3.Lerp(from, to.position, t);
+            yield return null;
+        }
+        cam.rotation = to.rotation;
     }
 
     //For the slide to work, we do it here

@@ -60,7 +60,7 @@ public class RaceManager : MonoBehaviour
         }
 
         GoogleAnalytics.Instance.LogScreen("User Is Driving Car Number " + GameData.PlayerCarIndex);
-        firstLevelIntroShown = false;
+        firstLevelIntroShown = GameData.FirstLevelIntroShown;
         LoadingScript.Instance.gameObject.SetActive(false);
     }
 
@@ -144,8 +144,8 @@ public class RaceManager : MonoBehaviour
         timerText.gameObject.SetActive(false);
 
         GamePlayButtons.Instance.firstLevelIntroText.SetActive(!firstLevelIntroShown);
-        // Blocks until SetFirstLevelStart sets the flag, which is reset to false in
-        // SetCameraPositions.
+        // Blocks until SetFirstLevelStart sets the flag, which SetCameraPositions takes from the
+        // saved first-level intro flag.
         while (!firstLevelIntroShown)
         {
             yield return null;
