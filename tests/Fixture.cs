@@ -38,15 +38,18 @@ public class Game : IDisposable
 
     public Game ToGarage() { return Do("wait 3.5"); }
 
-    // From start-up to a running race with car 0 and touch control, all first-time windows passed.
-    public Game ToRace(int control = 1)
+    public Game ToCity() { return ToGarage().Do("click GarageButtons Click Play", "click GarageButtons Click Start", "wait 5.5"); }
+
+    // From the City's first-run control choice to a running race, first-time windows passed.
+    public Game StartRace(int control = 1)
     {
-        return ToGarage().Do("click GarageButtons Click Play", "click GarageButtons Click Start", "wait 5.5",
-            "click RaceManager SelectControl " + control, "click selectControl SetActive false", "wait 3",
-            "click RaceManager HideIntro", "click GamePlayButtons Click " + (control == 1 ? "TouchTutorial" : "TiltTutorial"),
-            "click " + (control == 1 ? "touchTutorial" : "tiltTutorial") + " SetActive false",
+        string tutorial = control == 1 ? "TouchTutorial" : "TiltTutorial";
+        return Do("click RaceManager SelectControl " + control, "click selectControl SetActive false", "wait 3",
+            "click RaceManager HideIntro", "click GamePlayButtons Click " + tutorial, "click " + char.ToLower(tutorial[0]) + tutorial.Substring(1) + " SetActive false",
             "click RaceManager StartTheGame", "wait 1.5", "click RaceManager SetFirstLevelStart", "wait 0.1");
     }
+
+    public Game ToRace(int control = 1) { return ToCity().StartRace(control); }
 
     public void Dispose()
     {

@@ -47,7 +47,7 @@ public class RaceTests
         using (Game game = new Game(prefs: prefs)) game.ToRace();
         using (Game game = new Game(prefs: prefs))
         {
-            game.ToGarage().Do("click GarageButtons Click Play", "click GarageButtons Click Start", "wait 5.5");
+            game.ToCity();
             Assert.False(game.Active("selectControl"));
             Assert.True(game.Active("intro"));
             game.Do("wait 3", "click RaceManager HideIntro", "wait 1.5");
@@ -109,7 +109,7 @@ public class RaceTests
     {
         using (Game game = new Game())
         {
-            game.ToGarage().Do("click GarageButtons Click Play", "click GarageButtons Click Start", "wait 5.5", "click GamePlayButtons Click Pause");
+            game.ToCity().Do("click GamePlayButtons Click Pause");
             Assert.False(game.Active("pauseWindow"));
             game.Do("click RaceManager SelectControl 0", "wait 3", "click RaceManager HideIntro", "click tiltTutorial SetActive false",
                 "click RaceManager StartTheGame", "wait 1.5", "click RaceManager SetFirstLevelStart", "wait 0.1",
