@@ -122,9 +122,10 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
+        readonly float x, y, h;
 
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; h = height; }
+        public float width { get; private set; }
     }
 
     public struct Color
