@@ -77,6 +77,7 @@ public static class Scenes
             player.AddComponent<CarSound>();
             Car(player, 10 + 2 * i, 80 + 10 * i).GetComponent<Rigidbody>().isKinematic = true;
             PlayerCar car = player.AddComponent<PlayerCar>();
+            car.torqueInput = TorqueInput.Stop;
             car.red = Make<LensFlare>("red", player);
             car.blue = Make<LensFlare>("blue", player);
             car.insideCamera = Make("insideCamera", player, true, 0, 1, 0.2f).transform;
@@ -132,7 +133,7 @@ public static class Scenes
             ui.carView = Make("carView", ui.gameObject, false);
             ui.settingsView = Make("settingsView", ui.gameObject, false);
             ui.carLock = Make("carLock", ui.carView);
-            ui.carLockText = Label("carLockText", ui.carView);
+            ui.carLockText = Label("carLockText", ui.carLock);
             ui.parameters = new CarParameters
             {
                 acceleration = Make<Image>("acceleration", ui.carView),

@@ -26,7 +26,9 @@ public class DrivingTests
     {
         using (Game game = new Game())
         {
-            game.ToRace().Do("click GamePlayButtons Click Gas", "click GamePlayButtons Click Left", "wait 1");
+            game.ToRace().Do("wait 1");
+            Assert.Equal(0, Wheel("PlayerCar/wheelBL").motorTorque);
+            game.Do("click GamePlayButtons Click Gas", "click GamePlayButtons Click Left", "wait 1");
             Assert.Equal(10, Wheel("PlayerCar/wheelBL").motorTorque, 0);
             Assert.Equal(-30, Wheel("PlayerCar/wheelFR").steerAngle);
             game.Do("click GamePlayButtons Click NoSteer", "click GamePlayButtons Click Brake", "wait 1");

@@ -18,6 +18,7 @@ public class GarageTests
             game.Do("click GarageButtons ScrollCars 1");
             Assert.True(game.Active("Car0"));
             Assert.False(game.Find("carLock").activeSelf);
+            Assert.False(game.Active("carLockText"));
         }
     }
 
