@@ -214,6 +214,7 @@ public static class Scenes
             ui.distanceAndLife = Make("distanceAndLife", ui.gameUi, false);
             ui.firstLevelIntroText = Make("firstLevelIntroText", root, false);
             ui.siren = Make<AudioSource>("siren", root);
+            ui.siren.playOnAwake = false;
             ui.soundButton = Toggle("soundButton", ui.pauseWindow);
             ui.controlButton = Toggle("controlButton", ui.pauseWindow);
             ui.siren_On = Blank("siren_On");

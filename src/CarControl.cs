@@ -81,7 +81,7 @@ public class CarControl : MonoBehaviour {
 		GetInput();
 		
 		// Calculate Current Speed
-		currSpeed = 2*22/7*wheelBL.radius*wheelBL.rpm*60/1000;
+		currSpeed = 2*22f/7*wheelBL.radius*wheelBL.rpm*60/1000;
 
 		// Gas is dropped once the speed cap is passed, but braking and reversing still act above
 		// the cap.
@@ -109,7 +109,7 @@ public class CarControl : MonoBehaviour {
 	// Updater is our engine
 	void  Move (){
 		// Calculate Current Speed
-		currSpeed = 2*22/7*wheelBL.radius*wheelBL.rpm*60/1000;
+		currSpeed = 2*22f/7*wheelBL.radius*wheelBL.rpm*60/1000;
 		
 		// Calcutage Local Velocityu
 		localVelocityZ = transform.InverseTransformDirection(rigidbody.velocity).z;

@@ -108,6 +108,7 @@ public class CarTest : MonoBehaviour
         rigidbody.isKinematic = false;
         to.rigidbody.isKinematic = false;
         GamePlayButtons.Instance.ask.SetActive(false);
+        _dontDrive = false;
         // About a 51% chance the car flees at the player's max speed with its aim shown. Otherwise
         // the answer panel is shown.
         if (Random.Range(0f,1f) > 0.49f)

@@ -158,6 +158,12 @@ public class GamePlayButtons : MonoBehaviour
                 GameTools.Log("Reset");
                 break;
             case "Restart":
+                LevelForAnalytics level;
+                if (GameTools.LevelsForAnalytics.TryGetValue(Singleton<GameManager>.Instance.currentLevelIndex + 1, out level))
+                {
+                    level.SetRestartCount();
+                    GameTools.LevelsForAnalytics[level.Number] = level;
+                }
                 Singleton<AdMob_Manager>.Instance.DestroyBanner();
                 Singleton<AdMob_Manager>.Instance.LoadLargeBanner();
                 GameTools.paused = false;

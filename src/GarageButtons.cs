@@ -25,9 +25,13 @@ public class GarageButtons : MonoBehaviour
     {
         if (GameTools.garage)
         {
-            // Coming from a finished level, the car view opens on the next car; ShowSelectedCar
-            // then saves it only if it is unlocked.
+            // Coming from a finished level, the car view opens on the next car, wrapping after the
+            // last; ShowSelectedCar then saves it only if it is unlocked.
             _carIndex++;
+            if (_carIndex > cars.Count - 1)
+            {
+                _carIndex = 0;
+            }
             GarageUIElements.Instance.lavelsView.SetActive(false);
             GarageUIElements.Instance.carView.SetActive(true);
             GameTools.garage = false;
@@ -96,6 +100,9 @@ public class GarageButtons : MonoBehaviour
                 Singleton<AdMob_Manager>.Instance.ShowInterstitial();
                 GarageUIElements.Instance.lavelsView.SetActive(false);
                 GarageUIElements.Instance.carView.SetActive(true);
+                GarageUIElements.Instance.guns.SetActive(true);
+                StopCoroutine("SetCam");
+                StartCoroutine("SetCam", true);
                 break;
         }
     }

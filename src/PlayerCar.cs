@@ -344,6 +344,12 @@ public class PlayerCar : MonoBehaviour
         GamePlayButtons.Instance.gameoveeWindow.SetActive(true);
         Singleton<AdMob_Manager>.Instance.ShowBanner(false);
         ResetAiCar();
+        LevelForAnalytics level;
+        if (GameTools.LevelsForAnalytics.TryGetValue(Singleton<GameManager>.Instance.currentLevelIndex + 1, out level))
+        {
+            level.SetGameOverCount();
+            GameTools.LevelsForAnalytics[level.Number] = level;
+        }
     }
 
     void Win()

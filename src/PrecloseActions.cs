@@ -31,6 +31,7 @@ public class PrecloseActions : MonoBehaviour
                 Application.OpenURL(Singleton<GameManager>.Instance.GameUrl + Singleton<GameManager>.Instance.BundleId);
                 if (!GameTools.paused)
                     Time.timeScale = 1;
+                AudioListener.volume = 1;
                 Destroy(gameObject);
                 break;
         }

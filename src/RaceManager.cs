@@ -52,6 +52,7 @@ public class RaceManager : MonoBehaviour
         {
             // The key constant is the one spelled "FIrstTime".
             PlayerPrefs.SetInt(GameData.FIrstTime, 1);
+            GameData.FirstTime = false;
             GamePlayButtons.Instance.selectControl.SetActive(true);
         }
         else

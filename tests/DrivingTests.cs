@@ -8,7 +8,7 @@ public class DrivingTests
     static WheelCollider Wheel(string path) { return Host.Find(path).GetComponent<WheelCollider>(); }
 
     // Pulls the traffic cars over in turn until one flees; returns it.
-    static GameObject Chase(Game game)
+    internal static GameObject Chase(Game game)
     {
         for (int i = 1; i <= 3; i++)
         {
@@ -34,7 +34,7 @@ public class DrivingTests
             game.Do("click GamePlayButtons Click NoSteer", "click GamePlayButtons Click Brake", "wait 1");
             Assert.Equal(0, Wheel("PlayerCar/wheelFL").steerAngle);
             Assert.True(Wheel("PlayerCar/wheelBR").motorTorque < -5);
-            Wheel("PlayerCar/wheelBL").rpm = 1000;
+            Wheel("PlayerCar/wheelBL").rpm = 435;
             game.Do("click GamePlayButtons Click Gas", "wait 1");
             Assert.True(Wheel("PlayerCar/wheelBL").motorTorque < 1, "over the top speed the gas is dropped");
             game.Do("click GamePlayButtons Click Control", "tilt 2", "wait 0.1");

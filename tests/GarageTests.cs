@@ -42,19 +42,19 @@ public class GarageTests
     }
 
     [Fact]
-    public void ACarUnlockedByPointsBecomesTheSavedChoice()
+    public void ACarUnlockedByPointsBecomesTheSavedChoiceAndTheGarageWrapsAfterTheLast()
     {
         using (Game game = new Game())
         {
             game.ToRace();
-            GameData.ExperiencePoints = 400;
+            GameData.ExperiencePoints = 1600;
             game.Do("click carUnlocked SetActive false", "click GamePlayButtons Click CarUnlockedOk", "click GamePlayButtons Click Menu", "wait 4",
-                "click GarageButtons Click Play", "click GarageButtons ScrollCars 1");
+                "click GarageButtons Click Play", "click GarageButtons ScrollCars -1");
             Assert.False(game.Find("carLock").activeSelf);
-            Assert.Equal(1, GameData.PlayerCarIndex);
-            game.Do("click GarageButtons ScrollCars 1");
-            Assert.Equal("Need 800 Experience Points", game.Text("carLockText"));
-            Assert.Equal(1, GameData.PlayerCarIndex);
+            Assert.Equal(3, GameData.PlayerCarIndex);
+            game.Do("click GarageButtons Click Start", "wait 8.5", "click RaceManager HideIntro", "wait 1.5", "click GamePlayButtons Click Garage", "wait 4");
+            Assert.True(game.Active("carView") && game.Active("Car0"));
+            Assert.Equal(0, GameData.PlayerCarIndex);
         }
     }
 
@@ -76,6 +76,9 @@ public class GarageTests
             game.Do("click GarageButtons Click BackFromSettings", "click GarageButtons Click BackFromCars", "wait 1");
             Assert.True(game.Active("lavelsView") && !game.Active("carView") && !game.Active("guns"));
             Assert.Equal(game.Find("forLevelsView").transform.position, Camera.main.transform.position);
+            game.Do("click GarageButtons Click Play", "wait 1");
+            Assert.True(game.Active("carView") && game.Active("guns"));
+            Assert.Equal(game.Find("forCarView").transform.position, Camera.main.transform.position);
         }
     }
 

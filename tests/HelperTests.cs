@@ -24,6 +24,9 @@ public class HelperTests
             Assert.Equal(start / 4, Vector3.Distance(car.transform.position, game.Find("Ai1").transform.position), 0);
             Assert.False(game.Active("ask"));
             Assert.True(game.Active("answer") || game.Find("Ai1/aim").activeSelf);
+            Host.Axis("Vertical", -1);
+            game.Do("wait 0.1");
+            Assert.Equal(-1, car.GetComponent<CarControl>().vertical);
         }
     }
 
@@ -65,12 +68,12 @@ public class HelperTests
         using (Game game = new Game())
         {
             MainAudio music = Singleton<MainAudio>.Instance;
+            Assert.Contains("MainAudio plays", game.ToGarage().Output.ToString());
             music.Volume(0.8f);
-            music.Play();
             music.Stop();
+            music.Play();
             Assert.Equal(0.12f, music.audio.volume, 5);
-            Assert.Contains("MainAudio plays", game.Output.ToString());
-            Assert.Contains("MainAudio stops", game.Output.ToString());
+            Assert.EndsWith("MainAudio stops\nAudio: MainAudio plays\n", game.Output.ToString().Replace("\r", ""));
         }
     }
 

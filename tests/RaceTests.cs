@@ -18,6 +18,7 @@ public class RaceTests
             game.Do("click RaceManager SelectControl 0", "click selectControl SetActive false", "wait 0.1");
             string message = Singleton<GameManager>.Instance.introMessage;
             Assert.True(game.Text("introText").Length < message.Length);
+            Assert.Contains("Audio: intro plays", game.Output.ToString());
             game.Do("wait 3");
             Assert.Equal(message, game.Text("introText"));
             game.Do("click RaceManager HideIntro");
@@ -93,7 +94,9 @@ public class RaceTests
             game.Do("click GamePlayButtons Click Restart", "wait 4");
             Assert.Equal("City", Application.loadedLevelName);
             Assert.False(RaceManager.Instance.gameStarted);
-            game.Do("wait 3", "click RaceManager HideIntro", "wait 1.5", "click GamePlayButtons Click Play Again", "wait 4");
+            game.Do("wait 3");
+            Assert.False(game.Active("selectControl"));
+            game.Do("click RaceManager HideIntro", "wait 1.5", "click GamePlayButtons Click Play Again", "wait 4");
             Assert.Equal("City", Application.loadedLevelName);
             game.Do("wait 3", "click RaceManager HideIntro", "wait 1.5", "click GamePlayButtons Click Garage", "wait 4");
             Assert.Equal("Garage", Application.loadedLevelName);

@@ -111,6 +111,7 @@ public class StartupTests
             Assert.Equal(1, AudioListener.volume);
             game.Do("key Escape", "click PreCloseWindow ButtonClick Rate");
             Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.policecar", game.Output.ToString());
+            Assert.Equal(1, AudioListener.volume);
             game.Do("wait 0.1", "key Escape", "click PreCloseWindow ButtonClick Yes");
             Assert.True(Host.quit);
         }
@@ -190,20 +191,25 @@ public class StartupTests
     }
 
     [Fact]
-    public void AnalyticsCountsAreKeptPerLevelAcrossLoads()
+    public void LossesAndRestartsAreCountedPerLevelAcrossLoads()
     {
         string prefs = Path.Combine(Folder(), "prefs");
-        for (int run = 0; run < 2; run++)
-            using (Game game = new Game(prefs: prefs))
-            {
-                game.Do("wait 0.1");
-                LevelForAnalytics level = GameTools.LevelsForAnalytics[3];
-                level.SetGameOverCount();
-                GameTools.LevelsForAnalytics[3] = level;
-                LevelForAnalytics other = GameTools.LevelsForAnalytics[4];
-                other.SetRestartCount();
-                Assert.Contains("Level 3, Lost " + (run + 1) + " Times", game.Output.ToString());
-                Assert.Contains("Level 4, Restarted " + (run + 1) + " Times", game.Output.ToString());
-            }
+        using (Game game = new Game(prefs: prefs))
+        {
+            GameObject robber = DrivingTests.Chase(game.ToRace());
+            game.Do("move " + robber.name + " 0 0 300", "wait 0.1", "click GamePlayButtons Click Restart", "wait 7", "click RaceManager HideIntro", "wait 1.5");
+            robber = DrivingTests.Chase(game);
+            game.Do("move " + robber.name + " 0 0 300", "wait 0.1", "click GamePlayButtons Click Restart");
+            Assert.Contains("Level 1, Lost 2 Times", game.Output.ToString());
+            Assert.Contains("Level 1, Restarted 2 Times", game.Output.ToString());
+        }
+        using (Game game = new Game(prefs: prefs))
+        {
+            game.ToCity().Do("click GamePlayButtons Click Restart");
+            Assert.Contains("Level 1, Restarted 3 Times", game.Output.ToString());
+            Singleton<GameManager>.Instance.currentLevelIndex = 20;
+            game.Do("wait 4", "click GamePlayButtons Click Restart");
+            Assert.DoesNotContain("Level 21", game.Output.ToString());
+        }
     }
 }

@@ -50,7 +50,9 @@ namespace UnityEngine
     {
         public float volume = 1;
         public float spread;
+        public bool playOnAwake = true;
 
+        void OnEnable() { if (playOnAwake) Play(); }
         public void Play() { Debug.Log("Audio: " + name + " plays"); }
         public void Stop() { Debug.Log("Audio: " + name + " stops"); }
     }
