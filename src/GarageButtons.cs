@@ -26,17 +26,16 @@ public class GarageButtons : MonoBehaviour
         if (GameTools.garage)
         {
             // Coming from a finished level, the car view opens on the next car, wrapping after the
-            // last; ShowSelectedCar then saves it only if it is unlocked.
-            _carIndex++;
-            if (_carIndex > cars.Count - 1)
-            {
-                _carIndex = 0;
-            }
+            // last as ScrollCars does; ShowSelectedCar then saves it only if it is unlocked.
             GarageUIElements.Instance.lavelsView.SetActive(false);
             GarageUIElements.Instance.carView.SetActive(true);
             GameTools.garage = false;
+            ScrollCars(1);
         }
-        ShowSelectedCar();
+        else
+        {
+            ShowSelectedCar();
+        }
     }
 
     public void Click(string message)
