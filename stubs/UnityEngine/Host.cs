@@ -126,7 +126,7 @@ namespace UnityEngine
             foreach (Timer t in invokes.ToArray())
                 while (t.due <= Time.now && invokes.Contains(t))
                 {
-                        if (t.rate <= 0) invokes.Remove(t);
+                    if (t.rate <= 0) invokes.Remove(t);
                     t.due += t.rate;
                     Call(t.owner, t.name, new object[0]);
                 }
