@@ -31,6 +31,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 	{
 		_banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(width, height, bannerSize);
 		_banner.ShowOnLoad = showOnLoad;
+		_isBannerReady = false;
 		
 		_banner.OnLoadedAction += BannerLoaded;
 		_banner.OnFailedLoadingAction += FailedToLoadBanner;
@@ -39,6 +40,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 	{
 		_banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(anchor, bannerSize);
 		_banner.ShowOnLoad = showOnLoad;
+		_isBannerReady = false;
 		
 		_banner.OnLoadedAction += BannerLoaded;
 		_banner.OnFailedLoadingAction += FailedToLoadBanner;
@@ -48,6 +50,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 	{
 		_banner = SA_Singleton<AndroidAdMobController>.instance.CreateAdBanner(TextAnchor.MiddleLeft, GADBannerSize.MEDIUM_RECTANGLE);
 		_banner.ShowOnLoad = false;
+		_isBannerReady = false;
 		_banner.OnLoadedAction += BannerLoaded;
 		_banner.OnFailedLoadingAction += FailedToLoadBanner;
 	}
@@ -85,6 +88,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 		SA_Singleton<AndroidAdMobController>.instance.DestroyBanner(_banner.id);
 		_banner = null;
 		_isShowingBanner = false;
+		_isBannerReady = false;
 	}
 
 	public void HideBanner()
@@ -116,7 +120,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 		
 		_isBannerReady = true;
 		// Unsubscribes after the first load, so the handler runs once per subscription.
-		_banner.OnLoadedAction -= BannerLoaded;
+		banner.OnLoadedAction -= BannerLoaded;
 	}
 
 	private void OnInterstitialClosed() 
@@ -138,6 +142,6 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 	
 	private void FailedToLoadBanner(GoogleMobileAdBanner banner) 
 	{
-		_banner.OnFailedLoadingAction -= FailedToLoadBanner;
+		banner.OnFailedLoadingAction -= FailedToLoadBanner;
 	}
 }

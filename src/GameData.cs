@@ -170,8 +170,8 @@ public class GameData
     public static void LogData()
     {
         GameTools.Log(string.Format("Sound Is {0}\nMusic Is {1}\nControl IS {2}\nTouch Tutorial Is {3}\nTilt Tutorial Is {4}",
-            _sounds == 0 ? "On" : "Off",
-            _sounds == 0 ? "On" : "Off",
+            _sounds == 1 ? "On" : "Off",
+            _sounds == 1 ? "On" : "Off",
             _control == 0 ? "Tilt" : "Touch",
             _touchTutorialShown ? "Shown" : "Not Shown",
             _tiltTutorialShown ? "Shown" : "Not Shown"));

@@ -90,10 +90,12 @@ public class GameManager : Singleton<GameManager>
         // On a network error the ready flag stays false and the list stays empty.
         if (!string.IsNullOrEmpty(jsonWWW.error))
         {
+            jsonWWW.Dispose();
             yield break;
         }
         if (string.IsNullOrEmpty(jsonWWW.text))
         {
+            jsonWWW.Dispose();
             yield break;
         }
         JSONNode rootNode = JSON.Parse(jsonWWW.text);
@@ -131,6 +133,7 @@ public class GameManager : Singleton<GameManager>
         // On failure MainAds stays empty and MainAdsReady stays false.
         if (!string.IsNullOrEmpty(jsonWWW.error) || string.IsNullOrEmpty(jsonWWW.text))
         {
+            jsonWWW.Dispose();
             yield break;
         }
 

@@ -27,9 +27,10 @@ public class IASBanner : MonoBehaviour
             || (!IsBackscreen && Singleton<GameManager>.Instance.MainAdsReady))
         {
             _texture.texture = Singleton<GameManager>.Instance.GetAdTexture(IsBackscreen, Id, ref _url);
-            // The collider makes the image receive MouseDown clicks. A new one is added on every
-            // load after re-enabling.
-            _texture.gameObject.AddComponent<BoxCollider>();
+            // The collider makes the image receive MouseDown clicks. It is added on the first load
+            // only, so re-enabling does not stack more of them.
+            if (!_texture.GetComponent<BoxCollider>())
+                _texture.gameObject.AddComponent<BoxCollider>();
             _texture.enabled = true;
             _loaded = true;
         }

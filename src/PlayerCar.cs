@@ -138,7 +138,7 @@ public class PlayerCar : MonoBehaviour
         if (GameData.Control == 0)
             carControl.horizontal = Mathf.Clamp(Input.acceleration.x * 0.25f, -1, 1);
         else
-            carControl.horizontal += steerDelta * Time.deltaTime * 0.5f;
+            carControl.horizontal = Mathf.Clamp(carControl.horizontal + steerDelta * Time.deltaTime * 0.5f, -1, 1);
     }
 
     private void CheckForDistance()

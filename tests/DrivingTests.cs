@@ -31,6 +31,8 @@ public class DrivingTests
             game.Do("click GamePlayButtons Click Gas", "click GamePlayButtons Click Left", "wait 1");
             Assert.Equal(10, Wheel("PlayerCar/wheelBL").motorTorque, 0);
             Assert.Equal(-30, Wheel("PlayerCar/wheelFR").steerAngle);
+            game.Do("wait 2", "click GamePlayButtons Click Right", "wait 1");
+            Assert.True(Wheel("PlayerCar/wheelFR").steerAngle > 0, "full lock left, then right for a second");
             game.Do("click GamePlayButtons Click NoSteer", "click GamePlayButtons Click Brake", "wait 1");
             Assert.Equal(0, Wheel("PlayerCar/wheelFL").steerAngle);
             Assert.True(Wheel("PlayerCar/wheelBR").motorTorque < -5);

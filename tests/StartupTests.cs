@@ -169,7 +169,13 @@ public class StartupTests
             ads.HideBanner();
             ads.ShowInterstitial();
             ads.DestroyBanner();
+            // With no banner, nothing is shown; banner 2 is replaced by banner 3 before it loads.
+            ads.ShowBanner(false);
+            ads.LoadLargeBanner();
+            ads.LoadLargeBanner();
+            game.Do("wait 0.1");
             string output = game.Output.ToString();
+            Assert.Contains("banner 3 placed at 426,415", output);
             Assert.Contains("banner 1 MEDIUM_RECTANGLE requested", output);
             Assert.Contains("banner 1 placed at 426,415", output);
             Assert.Equal(2, output.Split("banner 1 shown").Length - 1);
