@@ -86,7 +86,7 @@ public class AiControl : MonoBehaviour {
 	        rayOrigin += cornerRayOrigin * transform.right;
 	
 	        if (Physics.Raycast(rayOrigin, Quaternion.AngleAxis(angle, transform.up) * transform.forward, out hit,
-	            sensorLength, (int)layer))
+	            sensorLength, layer))
 	        {
 	            GameTools.DrawLine(rayOrigin, hit.point, Color.red);
 	            _right = true;
@@ -96,7 +96,7 @@ public class AiControl : MonoBehaviour {
 	        // Subtracting twice moves the origin to the mirrored point on the left.
 	        rayOrigin -= cornerRayOrigin * transform.right * 2;
 	        if (Physics.Raycast(rayOrigin, Quaternion.AngleAxis(-angle, transform.up) * transform.forward, out hit,
-	            sensorLength, (int)layer))
+	            sensorLength, layer))
 	        {
 	            GameTools.DrawLine(rayOrigin, hit.point, Color.red);
 	            _left = true;
@@ -117,11 +117,11 @@ public class AiControl : MonoBehaviour {
 	                {
 	                    _avoidSteer = (sensorLength / _leftDistance) * avoidSenstivity;
 	                }
-	                else if (Physics.Raycast(rayTransform.position, transform.right, sensorLength, (int)layer))
+	                else if (Physics.Raycast(rayTransform.position, transform.right, sensorLength, layer))
 	                {
 	                    _avoidSteer = -(sensorLength / _rightDistance) * avoidSenstivity;
 	                }
-	                else if (Physics.Raycast(rayTransform.position, -transform.right, sensorLength, (int)layer))
+	                else if (Physics.Raycast(rayTransform.position, -transform.right, sensorLength, layer))
 	                {
 	                    _avoidSteer = (sensorLength / _rightDistance) * avoidSenstivity;
 	                }

@@ -70,10 +70,10 @@ public class CarControl : MonoBehaviour {
 	
 	void Start () {
 		// Prepare Meshes
-		w_f_l = flWheel as GameObject;
-		w_f_r = frWheel as GameObject ;
-		w_b_l = blWheel as GameObject ;
-		w_b_r = brWheel as GameObject ;
+		w_f_l = flWheel;
+		w_f_r = frWheel;
+		w_b_l = blWheel;
+		w_b_r = brWheel;
 	}
 	
 	void  Update (){
