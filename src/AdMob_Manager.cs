@@ -8,7 +8,7 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 	private bool _isInterstitialAdReady;
 	private bool _isBannerReady;
 	private bool _isShowingBanner;
-	private int m_Rext_x;
+	private int m_Rect_x;
 	private int m_Rect_y;
 	void Start () 
 	{
@@ -111,11 +111,11 @@ public class AdMob_Manager : Singleton<AdMob_Manager> {
 			// Centres the banner vertically and within the left 60% of the screen. For example,
 			// 1920x1080 with a 300x250 banner gives x = 576 - 150 = 426 and y = 540 - 125 = 415.
 			m_Rect_y = Mathf.FloorToInt(Screen.height * 0.5f - banner.height * 0.5f );
-			m_Rext_x = Mathf.FloorToInt(Screen.width * 0.6f*0.5f- banner.width * 0.5f  );
+			m_Rect_x = Mathf.FloorToInt(Screen.width * 0.6f*0.5f- banner.width * 0.5f  );
 			// Negative results clamp to 0, so a banner larger than its area sits at the edge.
 			m_Rect_y= Mathf.Clamp(m_Rect_y, 0 , m_Rect_y);
-			m_Rext_x = Mathf.Clamp(m_Rext_x,0,m_Rext_x);
-			banner.SetBannerPosition(m_Rext_x ,m_Rect_y);
+			m_Rect_x = Mathf.Clamp(m_Rect_x,0,m_Rect_x);
+			banner.SetBannerPosition(m_Rect_x ,m_Rect_y);
 		}
 		
 		_isBannerReady = true;

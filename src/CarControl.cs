@@ -58,7 +58,7 @@ public class CarControl : MonoBehaviour {
 		
 	// Moving Forward ?
 	private float localVelocityZ;
-	private float tempVel;
+	private float worldVelocityZ;
 
 	// Current Speed
 	[HideInInspector]
@@ -113,7 +113,7 @@ public class CarControl : MonoBehaviour {
 		
 		// Calcutage Local Velocityu
 		localVelocityZ = transform.InverseTransformDirection(rigidbody.velocity).z;
-		tempVel = rigidbody.velocity.z;
+		worldVelocityZ = rigidbody.velocity.z;
 		CalculateEngineTorque();
 		
 	}

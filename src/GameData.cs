@@ -36,11 +36,11 @@ public class GameData
         get { return control; }
     }
 
-    private static bool firstTime;
-    private static string fIrstTime = "23942u38sfnds";
-    public static string FIrstTime
+    private static bool _firstTime;
+    private static string firstTime = "23942u38sfnds";
+    public static string FIRST_TIME
     {
-        get { return fIrstTime; }
+        get { return firstTime; }
     }
 
     public static bool TouchTutorialShown
@@ -96,8 +96,8 @@ public class GameData
     /// </summary>
     public static bool FirstTime
     {
-        get { return firstTime; }
-        set { firstTime = value; }
+        get { return _firstTime; }
+        set { _firstTime = value; }
     }
 
     public static int PlayerCarIndex
@@ -161,7 +161,7 @@ public class GameData
         _sounds = PlayerPrefs.GetInt(sounds, 1);
         _control = PlayerPrefs.GetInt(control, 0);
         // FirstTime is true while the saved value is still 0.
-        firstTime = PlayerPrefs.GetInt(fIrstTime, 0) == 0;
+        _firstTime = PlayerPrefs.GetInt(firstTime, 0) == 0;
         _playerCarIndex = PlayerPrefs.GetInt(PLAYER_CAR_INDEX, 0);
         _firstLevelIntroShown = (PlayerPrefs.GetInt(FIRST_LEVEL_INTRO_SHOWN_SAVE_NAME, 0) == 1);
         _experiencePoints = PlayerPrefs.GetInt(_experiencePointsSaveName, 0);

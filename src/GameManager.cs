@@ -201,7 +201,7 @@ public class GameManager : Singleton<GameManager>
         {
             //Group all the images that has the same corresponding slot
             List<IasMainBannerDetails> currentSlot =
-                mainList.Where(iasMainBannerDetailse => iasMainBannerDetailse.SlotId == currentIndex)
+                mainList.Where(mainBannerDetails => mainBannerDetails.SlotId == currentIndex)
                     .ToList();
             //add selected images corresponding slot
             if (currentSlot.Count > 0)

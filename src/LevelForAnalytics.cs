@@ -6,7 +6,7 @@ using UnityEngine;
 public struct LevelForAnalytics
 {
     public int Number;
-    private int _count;
+    private int _loseCount;
     private int _restartCount;
     private string _loseCountSaveName;
     private string _restartCountSaveName;
@@ -14,7 +14,7 @@ public struct LevelForAnalytics
     //Set all the counters to 0 when created
     public LevelForAnalytics(int number)
     {
-        _count = 0;
+        _loseCount = 0;
         _restartCount = 0;
         Number = number;
         // Save keys embed the level number, so each level keeps its own counts.
@@ -27,17 +27,17 @@ public struct LevelForAnalytics
     /// </summary>
     public void Load()
     {
-        _count = PlayerPrefs.GetInt(_loseCountSaveName, 0);
+        _loseCount = PlayerPrefs.GetInt(_loseCountSaveName, 0);
         _restartCount = PlayerPrefs.GetInt(_restartCountSaveName, 0);
     }
 
     public void SetGameOverCount()
     {
-        _count++;
-        PlayerPrefs.SetInt(_loseCountSaveName, _count);
-        GameTools.Log("Level " + Number + ", Lost " + _count + " Times");
+        _loseCount++;
+        PlayerPrefs.SetInt(_loseCountSaveName, _loseCount);
+        GameTools.Log("Level " + Number + ", Lost " + _loseCount + " Times");
         // Reported as a screen view whose name carries the running total.
-        GoogleAnalytics.Instance.LogScreen("Level " + Number + ", Lost " + _count + " Times");
+        GoogleAnalytics.Instance.LogScreen("Level " + Number + ", Lost " + _loseCount + " Times");
     }
 
     public void SetRestartCount()

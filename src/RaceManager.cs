@@ -50,8 +50,7 @@ public class RaceManager : MonoBehaviour
 
         if (GameData.FirstTime)
         {
-            // The key constant is the one spelled "FIrstTime".
-            PlayerPrefs.SetInt(GameData.FIrstTime, 1);
+            PlayerPrefs.SetInt(GameData.FIRST_TIME, 1);
             GameData.FirstTime = false;
             GamePlayButtons.Instance.selectControl.SetActive(true);
         }
