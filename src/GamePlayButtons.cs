@@ -129,7 +129,7 @@ public class GamePlayButtons : MonoBehaviour
                 Singleton<LoadingScript>.Instance.DontHideAutomat = false;
                 // Moves the level index forward by one; the garage's car index is also advanced
                 // because garage is set to true.
-                Singleton<GameManager>.Instance.currentLevelIndex = ++Singleton<GameManager>.Instance.currentLevelIndex;
+                Singleton<GameManager>.Instance.currentLevelIndex++;
                 GameTools.paused = false;
                 GameTools.garage = true;
                 Time.timeScale = 1;
